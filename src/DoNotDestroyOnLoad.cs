@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DoNotDestroyOnLoad : MonoBehaviour 
+{
+	private void Awake () 
+	{
+		DontDestroyOnLoad(gameObject);
+	}
+}

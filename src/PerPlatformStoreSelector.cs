@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PerPlatformStoreSelector : MonoBehaviour
+{
+	private void Awake()
+	{
+		gameObject.AddComponent<StoreGooglePlay>();
+	}
+}
