@@ -6,14 +6,14 @@ using UnityEngine;
 /// </summary>
 public struct FFrame
 {
-	public int x;
-	public int y;
-	public int width;
-	public int height;
+	public float x;
+	public float y;
+	public float width;
+	public float height;
 	public bool flipX;
 	public bool flipY;
 
-	public FFrame(int x, int y, int width, int height)
+	public FFrame(float x, float y, float width, float height)
 	{
 		this.x = x;
 		this.y = y;
@@ -23,7 +23,7 @@ public struct FFrame
 		this.flipY = false;
 	}
 
-	public FFrame(int x, int y, int width, int height, bool flipX, bool flipY)
+	public FFrame(float x, float y, float width, float height, bool flipX, bool flipY)
 	{
 		this.x = x;
 		this.y = y;

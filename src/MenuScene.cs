@@ -155,9 +155,8 @@ public class MenuScene : IListenerDispatcher, IScene, IStatedObject
 		this.m_entityEngine.setEntityPosition(this.m_creditsButton.entityId, MenuUILayout.hiddenPosition);
 		this.background2SpriteEngine.setSpriteOrder (this.m_creditsButton.entityId, 10, true);
 		
-		// The flag starts true even though the buttons sit at the hidden position, so the first
-		// "showFaceCredits" is ignored until a hide runs.
-		this.m_faceCreditsButtonsShown = true;
+		// The buttons start at the hidden position.
+		this.m_faceCreditsButtonsShown = false;
 	}
 
 	//Load the texture positions for all of the UI elements
@@ -466,11 +465,10 @@ public class MenuScene : IListenerDispatcher, IScene, IStatedObject
 	public void updateVisuals() //updates UI sprites, fades in-out music from and to menu
 	{
 		// Volume climbs by 0.01 per frame until it reaches 1, for example from 0 it takes about
-		// 100 frames. The check is for exact equality, so the step size must land on 1 exactly or
-		// the fade keeps going past it.
-		if (this.m_backgroundMusicVolume != 1f && !BattleParams.LOW_END_SOUND)
+		// 100 frames.
+		if (this.m_backgroundMusicVolume < 1f && !BattleParams.LOW_END_SOUND)
 		{
-			this.m_backgroundMusicVolume += 0.01f;
+			this.m_backgroundMusicVolume = Mathf.Min(this.m_backgroundMusicVolume + 0.01f, 1f);
 			AudioManager.setVolume("music1", this.m_backgroundMusicVolume);
 		}
 		// The music fade above keeps running even while logic is off.

@@ -35,10 +35,12 @@ public class Purchases : MonoBehaviour
 	
 	private void restorePreviousPurchases()
 	{
+		StoreKitBinding.restoreCompletedTransactions();
 	}
 	
 	private void requestProductList()
 	{
+		StoreKitBinding.requestProductData(productIDs.ToArray());
 	}
 	
 	public static void purchaseProduct(string _productID)
@@ -48,25 +50,50 @@ public class Purchases : MonoBehaviour
 	
 	private void purchaseProductByID(string _productID)
 	{
+		StoreKitBinding.purchaseProduct(_productID, 1);
 	}
 	
 	private void bindStoreKitEvents()
 	{
+		StoreKitManager.productListRequestFailedEvent += productListFail;
+		StoreKitManager.purchaseSuccessfulEvent += purchaseSuccessful;
+		StoreKitManager.purchaseCancelledEvent += purchaseCancelled;
+		StoreKitManager.purchaseFailedEvent += purchaseFailed;
 	}
 	
 	private void unbindStoreKitEvents()
 	{
+		StoreKitManager.productListRequestFailedEvent -= productListFail;
+		StoreKitManager.purchaseSuccessfulEvent -= purchaseSuccessful;
+		StoreKitManager.purchaseCancelledEvent -= purchaseCancelled;
+		StoreKitManager.purchaseFailedEvent -= purchaseFailed;
 	}
 	
 	private void productListFail(string _errorMessage)
 	{
+		if (productListRequestRetriesRemaining > 0)
+		{
+			productListRequestRetriesRemaining--;
+			requestProductList();
+		}
+	}
+	
+	// A restored purchase arrives here too.
+	private void purchaseSuccessful(StoreKitTransaction _transaction)
+	{
+		if (_transaction.productIdentifier == "RemoveAds")
+		{
+			ValvorioAdManager.disableAds();
+		}
 	}
 	
 	private void purchaseCancelled(string _message)
 	{
+		Debug.Log("Purchase cancelled: " + _message);
 	}
 	
 	private void purchaseFailed(string _error)
 	{
+		Debug.Log("Purchase failed: " + _error);
 	}
 }

@@ -73,7 +73,7 @@ public class TipJarState : IListenerDispatcher, IState {
 	
 	private void createExitButton()
 	{
-		FFrame frame = Frames.getFrame(60);
+		FFrame frame = MenuUIFrames.getFrame(60);
 		FSpriteEngine sEngine = p_scene.directorSpriteEngine;
 		exitButton = new BasicButton(p_scene, p_scene.entityEngine, sEngine, frame, "exitTipJar");
 		exitButtonSpriteID = p_scene.entityEngine.createEntitySprite(exitButton.entityId, sEngine, Vector3.zero, frame);

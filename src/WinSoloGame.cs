@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Linq;
-using XMLData.Party;
 
 public class WinSoloGame : Achievement, IListenerDispatcher
 {

@@ -1,0 +1,6 @@
+public interface IScene
+{
+	void load();
+	void updateLogic();
+	void updateVisuals();
+}
