@@ -5,48 +5,17 @@ namespace UnityEngine
 {
 	public enum ScreenOrientation
 	{
-		Unknown = 0,
-		Portrait = 1,
-		PortraitUpsideDown = 2,
-		LandscapeLeft = 3,
-		LandscapeRight = 4,
-		AutoRotation = 5
+		LandscapeLeft = 3
 	}
 
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
-		WindowsEditor = 7,
-		IPhonePlayer = 8,
 		Android = 11
 	}
 
 	public enum iPhoneGeneration
 	{
-		Unknown = 0,
-		iPhone = 1,
-		iPhone3G = 2,
-		iPhone3GS = 3,
-		iPodTouch1Gen = 4,
-		iPodTouch2Gen = 5,
-		iPodTouch3Gen = 6,
-		iPad1Gen = 7,
-		iPhone4 = 8,
-		iPodTouch4Gen = 9,
-		iPad2Gen = 10,
-		iPhone4S = 11,
-		iPad3Gen = 12,
-		iPhone5 = 13,
-		iPodTouch5Gen = 14,
-		iPadMini1Gen = 15,
-		iPad4Gen = 16,
-		iPhone5C = 17,
-		iPhone5S = 18,
-		iPadAir1 = 19,
-		iPadMini2Gen = 20,
-		iPhoneUnknown = 10001,
-		iPadUnknown = 10002,
-		iPodTouchUnknown = 10003
+		Unknown = 0
 	}
 
 	// Settable by the host and tests (the device).
@@ -110,11 +79,6 @@ namespace UnityEngine
 		}
 
 		public static void LogWarning(object message)
-		{
-			Log(message);
-		}
-
-		public static void LogError(object message)
 		{
 			Log(message);
 		}

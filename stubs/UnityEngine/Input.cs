@@ -7,9 +7,7 @@ namespace UnityEngine
 	{
 		Began,
 		Moved,
-		Stationary,
-		Ended,
-		Canceled
+		Ended
 	}
 
 	public enum KeyCode
@@ -21,7 +19,6 @@ namespace UnityEngine
 	{
 		public Vector2 position { get; set; }
 		public TouchPhase phase { get; set; }
-		public int fingerId { get; set; }
 	}
 
 	// What is fed is visible until the end of the next Player.runFrame.
@@ -35,11 +32,6 @@ namespace UnityEngine
 			get { return s_touches.Count; }
 		}
 
-		public static Touch[] touches
-		{
-			get { return s_touches.ToArray(); }
-		}
-
 		public static Touch GetTouch(int index)
 		{
 			return s_touches[index];
@@ -50,18 +42,12 @@ namespace UnityEngine
 			return s_keys.Contains(key);
 		}
 
-		public static bool GetKey(KeyCode key)
-		{
-			return s_keys.Contains(key);
-		}
-
-		// Stand-in only: the finger id is the touch's index in the frame.
+		// Stand-in only.
 		public static void feedTouch(Vector2 position, TouchPhase phase)
 		{
 			Touch t = new Touch();
 			t.position = position;
 			t.phase = phase;
-			t.fingerId = s_touches.Count;
 			s_touches.Add(t);
 		}
 

@@ -13,46 +13,6 @@ namespace UnityEngine
 			this.x = x;
 			this.y = y;
 		}
-
-		public static Vector2 zero
-		{
-			get { return new Vector2(0f, 0f); }
-		}
-
-		public static Vector2 one
-		{
-			get { return new Vector2(1f, 1f); }
-		}
-
-		public float magnitude
-		{
-			get { return (float)Math.Sqrt(x * x + y * y); }
-		}
-
-		public static Vector2 operator +(Vector2 a, Vector2 b)
-		{
-			return new Vector2(a.x + b.x, a.y + b.y);
-		}
-
-		public static Vector2 operator -(Vector2 a, Vector2 b)
-		{
-			return new Vector2(a.x - b.x, a.y - b.y);
-		}
-
-		public static Vector2 operator *(Vector2 a, float d)
-		{
-			return new Vector2(a.x * d, a.y * d);
-		}
-
-		public static implicit operator Vector3(Vector2 v)
-		{
-			return new Vector3(v.x, v.y, 0f);
-		}
-
-		public static implicit operator Vector2(Vector3 v)
-		{
-			return new Vector2(v.x, v.y);
-		}
 	}
 
 	public struct Vector3
@@ -60,13 +20,6 @@ namespace UnityEngine
 		public float x;
 		public float y;
 		public float z;
-
-		public Vector3(float x, float y)
-		{
-			this.x = x;
-			this.y = y;
-			this.z = 0f;
-		}
 
 		public Vector3(float x, float y, float z)
 		{
@@ -85,39 +38,14 @@ namespace UnityEngine
 			get { return new Vector3(1f, 1f, 1f); }
 		}
 
-		public static Vector3 up
-		{
-			get { return new Vector3(0f, 1f, 0f); }
-		}
-
-		public static Vector3 right
-		{
-			get { return new Vector3(1f, 0f, 0f); }
-		}
-
 		public float magnitude
 		{
 			get { return (float)Math.Sqrt(x * x + y * y + z * z); }
 		}
 
-		public Vector3 normalized
-		{
-			get
-			{
-				float m = magnitude;
-				return m > 1E-05f ? this / m : zero;
-			}
-		}
-
 		public static float Distance(Vector3 a, Vector3 b)
 		{
 			return (a - b).magnitude;
-		}
-
-		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
 		}
 
 		public static Vector3 operator +(Vector3 a, Vector3 b)
@@ -130,17 +58,7 @@ namespace UnityEngine
 			return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 		}
 
-		public static Vector3 operator -(Vector3 a)
-		{
-			return new Vector3(-a.x, -a.y, -a.z);
-		}
-
 		public static Vector3 operator *(Vector3 a, float d)
-		{
-			return new Vector3(a.x * d, a.y * d, a.z * d);
-		}
-
-		public static Vector3 operator *(float d, Vector3 a)
 		{
 			return new Vector3(a.x * d, a.y * d, a.z * d);
 		}
@@ -165,7 +83,9 @@ namespace UnityEngine
 		public override bool Equals(object other)
 		{
 			if (!(other is Vector3))
+			{
 				return false;
+			}
 			Vector3 v = (Vector3)other;
 			return x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z);
 		}
@@ -268,7 +188,9 @@ namespace UnityEngine
 		{
 			float d = radians * Mathf.Rad2Deg % 360f;
 			if (d < 0f)
+			{
 				d += 360f;
+			}
 			return d >= 360f ? 0f : d;
 		}
 	}
@@ -279,14 +201,6 @@ namespace UnityEngine
 		public float g;
 		public float b;
 		public float a;
-
-		public Color(float r, float g, float b)
-		{
-			this.r = r;
-			this.g = g;
-			this.b = b;
-			this.a = 1f;
-		}
 
 		public Color(float r, float g, float b, float a)
 		{
@@ -299,16 +213,6 @@ namespace UnityEngine
 		public static Color white
 		{
 			get { return new Color(1f, 1f, 1f, 1f); }
-		}
-
-		public static Color black
-		{
-			get { return new Color(0f, 0f, 0f, 1f); }
-		}
-
-		public static Color clear
-		{
-			get { return new Color(0f, 0f, 0f, 0f); }
 		}
 	}
 
@@ -328,32 +232,12 @@ namespace UnityEngine
 			return (float)Math.Cos(f);
 		}
 
-		public static float Atan2(float y, float x)
-		{
-			return (float)Math.Atan2(y, x);
-		}
-
-		public static float Sqrt(float f)
-		{
-			return (float)Math.Sqrt(f);
-		}
-
 		public static float Abs(float f)
 		{
 			return Math.Abs(f);
 		}
 
-		public static int Abs(int value)
-		{
-			return Math.Abs(value);
-		}
-
 		public static float Min(float a, float b)
-		{
-			return a < b ? a : b;
-		}
-
-		public static int Min(int a, int b)
 		{
 			return a < b ? a : b;
 		}
@@ -378,79 +262,14 @@ namespace UnityEngine
 			return value < min ? min : value > max ? max : value;
 		}
 
-		public static float Clamp01(float value)
-		{
-			return Clamp(value, 0f, 1f);
-		}
-
-		public static float Lerp(float a, float b, float t)
-		{
-			return a + (b - a) * Clamp01(t);
-		}
-
 		public static float Round(float f)
 		{
 			return (float)Math.Round(f);
 		}
 
-		public static float Floor(float f)
-		{
-			return (float)Math.Floor(f);
-		}
-
 		public static int RoundToInt(float f)
 		{
 			return (int)Math.Round(f);
-		}
-
-		public static int FloorToInt(float f)
-		{
-			return (int)Math.Floor(f);
-		}
-
-		public static float Min(params float[] values)
-		{
-			if (values.Length == 0)
-				return 0f;
-			float m = values[0];
-			foreach (float v in values)
-				m = v < m ? v : m;
-			return m;
-		}
-
-		public static int Min(params int[] values)
-		{
-			if (values.Length == 0)
-				return 0;
-			int m = values[0];
-			foreach (int v in values)
-				m = v < m ? v : m;
-			return m;
-		}
-
-		public static float Max(params float[] values)
-		{
-			if (values.Length == 0)
-				return 0f;
-			float m = values[0];
-			foreach (float v in values)
-				m = v > m ? v : m;
-			return m;
-		}
-
-		public static int Max(params int[] values)
-		{
-			if (values.Length == 0)
-				return 0;
-			int m = values[0];
-			foreach (int v in values)
-				m = v > m ? v : m;
-			return m;
-		}
-
-		public static bool Approximately(float a, float b)
-		{
-			return Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8f);
 		}
 	}
 
@@ -462,16 +281,6 @@ namespace UnityEngine
 		public static int Range(int min, int max)
 		{
 			return max <= min ? min : s_random.Next(min, max);
-		}
-
-		public static float Range(float min, float max)
-		{
-			return min + (max - min) * (float)s_random.NextDouble();
-		}
-
-		public static float value
-		{
-			get { return (float)s_random.NextDouble(); }
 		}
 	}
 }

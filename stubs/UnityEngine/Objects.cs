@@ -14,15 +14,32 @@ namespace UnityEngine
 
 		public string name
 		{
-			get { Component c = this as Component; return c != null && c.gameObject != null ? c.gameObject.name : m_name; }
-			set { Component c = this as Component; if (c != null && c.gameObject != null) c.gameObject.name = value; else m_name = value; }
+			get
+			{
+				Component c = this as Component;
+				return c != null && c.gameObject != null ? c.gameObject.name : m_name;
+			}
+			set
+			{
+				Component c = this as Component;
+				if (c != null && c.gameObject != null)
+				{
+					c.gameObject.name = value;
+				}
+				else
+				{
+					m_name = value;
+				}
+			}
 		}
 
 		// Deferred to the end of the frame (Player.runFrame).
 		public static void Destroy(Object obj)
 		{
 			if (obj != null && !obj.m_destroyed && !s_pendingDestroy.Contains(obj))
+			{
 				s_pendingDestroy.Add(obj);
+			}
 		}
 
 		[Obsolete("use Object.Destroy")]
@@ -34,7 +51,9 @@ namespace UnityEngine
 		public static void DontDestroyOnLoad(Object target)
 		{
 			if (target != null)
+			{
 				target.m_dontDestroyOnLoad = true;
+			}
 		}
 
 		public static Object[] FindObjectsOfType(Type type)
@@ -43,19 +62,21 @@ namespace UnityEngine
 			foreach (GameObject go in GameObject.s_live)
 			{
 				if (type == typeof(GameObject))
+				{
 					found.Add(go);
+				}
 				else
+				{
 					foreach (Component c in go.m_components)
+					{
 						if (type.IsInstanceOfType(c))
+						{
 							found.Add(c);
+						}
+					}
+				}
 			}
 			return found.ToArray();
-		}
-
-		public static Object FindObjectOfType(Type type)
-		{
-			Object[] found = FindObjectsOfType(type);
-			return found.Length > 0 ? found[0] : null;
 		}
 
 		public static Object Instantiate(Object original)
@@ -75,7 +96,9 @@ namespace UnityEngine
 			clone.name = source.name + "(Clone)";
 			clone.transform.position = source.transform.position;
 			foreach (Component c in created)
+			{
 				Player.send(c, "Awake");
+			}
 			return go != null ? (Object)clone : clone.m_components[source.m_components.IndexOf(comp)];
 		}
 
@@ -86,22 +109,32 @@ namespace UnityEngine
 			clone.layer = source.layer;
 			clone.transform.m_parent = parent;
 			if (parent != null)
+			{
 				parent.m_children.Add(clone.transform);
+			}
 			clone.transform.m_localPosition = source.transform.m_localPosition;
 			clone.transform.localScale = source.transform.localScale;
 			foreach (Component c in source.m_components)
 			{
 				if (c is Transform)
+				{
 					continue;
+				}
 				Component copy = clone.attach(c.GetType());
 				// Shallow copy of every field below Component (the gameObject link is not copied).
 				for (Type t = c.GetType(); t != typeof(Component); t = t.BaseType)
+				{
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
 						f.SetValue(copy, f.GetValue(c));
+					}
+				}
 				created.Add(copy);
 			}
 			foreach (Transform child in source.transform.m_children)
+			{
 				cloneTree(child.gameObject, clone.transform, created);
+			}
 			return clone;
 		}
 
@@ -112,11 +145,17 @@ namespace UnityEngine
 				Object obj = s_pendingDestroy[0];
 				s_pendingDestroy.RemoveAt(0);
 				if (obj is GameObject)
+				{
 					((GameObject)obj).destroyTree();
+				}
 				else if (obj is Component && !(obj is Transform))
+				{
 					((Component)obj).detach();
+				}
 				else if (!(obj is Transform))
+				{
 					obj.m_destroyed = true;
+				}
 			}
 		}
 	}
@@ -131,10 +170,6 @@ namespace UnityEngine
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name) : this(name, true)
 		{
 		}
@@ -146,7 +181,9 @@ namespace UnityEngine
 			m_live = live;
 			m_transform = (Transform)attach(typeof(Transform));
 			if (live)
+			{
 				s_live.Add(this);
+			}
 		}
 
 		public Transform transform
@@ -157,8 +194,12 @@ namespace UnityEngine
 		public static GameObject Find(string name)
 		{
 			foreach (GameObject go in s_live)
+			{
 				if (go.name == name)
+				{
 					return go;
+				}
+			}
 			return null;
 		}
 
@@ -171,7 +212,9 @@ namespace UnityEngine
 		{
 			Component c = attach(componentType);
 			if (m_live)
+			{
 				Player.send(c, "Awake");
+			}
 			return c;
 		}
 
@@ -191,28 +234,40 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			foreach (Component c in m_components)
+			{
 				if (type.IsInstanceOfType(c))
+				{
 					return c;
+				}
+			}
 			return null;
 		}
 
 		internal void destroyTree()
 		{
 			if (m_destroyed)
+			{
 				return;
+			}
 			m_destroyed = true;
 			bool wasLive = m_live;
 			m_live = false;
 			s_live.Remove(this);
 			foreach (Transform child in m_transform.m_children.ToArray())
+			{
 				child.gameObject.destroyTree();
+			}
 			if (m_transform.m_parent != null)
+			{
 				m_transform.m_parent.m_children.Remove(m_transform);
+			}
 			foreach (Component c in m_components.ToArray())
 			{
 				c.m_destroyed = true;
 				if (wasLive)
+				{
 					Player.send(c, "OnDestroy");
+				}
 			}
 		}
 	}
@@ -232,23 +287,17 @@ namespace UnityEngine
 			get { return m_gameObject.transform; }
 		}
 
-		public T GetComponent<T>()
-		{
-			return m_gameObject.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return m_gameObject.GetComponent(type);
-		}
-
 		internal void detach()
 		{
 			if (m_destroyed)
+			{
 				return;
+			}
 			m_destroyed = true;
 			if (m_gameObject.m_components.Remove(this) && m_gameObject.m_live)
+			{
 				Player.send(this, "OnDestroy");
+			}
 		}
 	}
 
@@ -287,7 +336,9 @@ namespace UnityEngine
 			get
 			{
 				if (m_parent == null)
+				{
 					return m_localPosition;
+				}
 				Vector3 s = m_parent.worldScale();
 				Vector3 p = m_parent.position;
 				return new Vector3(p.x + s.x * m_localPosition.x, p.y + s.y * m_localPosition.y, p.z + s.z * m_localPosition.z);
@@ -319,17 +370,16 @@ namespace UnityEngine
 			{
 				Vector3 world = position;
 				if (m_parent != null)
+				{
 					m_parent.m_children.Remove(this);
+				}
 				m_parent = value;
 				if (value != null)
+				{
 					value.m_children.Add(this);
+				}
 				position = world;
 			}
-		}
-
-		public int childCount
-		{
-			get { return m_children.Count; }
 		}
 
 		[Obsolete("use Transform.childCount")]
@@ -347,7 +397,9 @@ namespace UnityEngine
 		{
 			Vector3 s = m_localScale;
 			for (Transform t = m_parent; t != null; t = t.m_parent)
+			{
 				s = new Vector3(s.x * t.m_localScale.x, s.y * t.m_localScale.y, s.z * t.m_localScale.z);
+			}
 			return s;
 		}
 

@@ -22,11 +22,19 @@ namespace UnityEngine
 				}
 			}
 			foreach (MonoBehaviour b in behaviours)
+			{
 				if (b.m_started && !b.m_destroyed && b.enabled)
+				{
 					send(b, "FixedUpdate");
+				}
+			}
 			foreach (MonoBehaviour b in behaviours)
+			{
 				if (b.m_started && !b.m_destroyed && b.enabled)
+				{
 					send(b, "Update");
+				}
+			}
 			Object.processPendingDestroys();
 			Time.time += Time.deltaTime;
 			Input.clearFrame();
@@ -35,22 +43,32 @@ namespace UnityEngine
 		public static void sendApplicationPause(bool paused)
 		{
 			foreach (MonoBehaviour b in liveBehaviours())
+			{
 				send(b, "OnApplicationPause", paused);
+			}
 		}
 
 		public static void sendApplicationFocus(bool focused)
 		{
 			foreach (MonoBehaviour b in liveBehaviours())
+			{
 				send(b, "OnApplicationFocus", focused);
+			}
 		}
 
 		static List<MonoBehaviour> liveBehaviours()
 		{
 			List<MonoBehaviour> list = new List<MonoBehaviour>();
 			foreach (GameObject go in GameObject.s_live.ToArray())
+			{
 				foreach (Component c in go.m_components)
+				{
 					if (c is MonoBehaviour)
+					{
 						list.Add((MonoBehaviour)c);
+					}
+				}
+			}
 			return list;
 		}
 
@@ -64,11 +82,15 @@ namespace UnityEngine
 			{
 				Type[] parameters = args.Length == 0 ? Type.EmptyTypes : new Type[] { typeof(bool) };
 				for (Type t = type; method == null && t != null; t = t.BaseType)
+				{
 					method = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, parameters, null);
+				}
 				s_messages[key] = method;
 			}
 			if (method != null)
+			{
 				method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
+			}
 		}
 	}
 
@@ -78,8 +100,6 @@ namespace UnityEngine
 		{
 			get { return 1f / 60f; }
 		}
-
-		public static float fixedDeltaTime { get; set; } = 1f / 60f;
 
 		public static float time { get; internal set; }
 	}

@@ -8,8 +8,6 @@ namespace UnityEngine
 	{
 		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; } = 5f;
-		public int cullingMask { get; set; } = -1;
-		public float depth { get; set; }
 
 		public static Camera main
 		{
@@ -19,7 +17,9 @@ namespace UnityEngine
 				{
 					Camera cam = go.tag == "MainCamera" ? go.GetComponent<Camera>() : null;
 					if (cam != null)
+					{
 						return cam;
+					}
 				}
 				return null;
 			}
@@ -34,13 +34,6 @@ namespace UnityEngine
 		public float aspect
 		{
 			get { return (float)Screen.width / Screen.height; }
-		}
-
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			Vector3 c = transform.position;
-			float pixels = Screen.height / (2f * orthographicSize);
-			return new Vector3((position.x - c.x) * pixels + Screen.width * 0.5f, (position.y - c.y) * pixels + Screen.height * 0.5f, position.z - c.z);
 		}
 
 		public Vector3 ScreenToWorldPoint(Vector3 position)
@@ -102,15 +95,11 @@ namespace UnityEngine
 			get
 			{
 				if (m_mesh == null)
+				{
 					m_mesh = new Mesh();
+				}
 				return m_mesh;
 			}
-			set { m_mesh = value; }
-		}
-
-		public Mesh sharedMesh
-		{
-			get { return m_mesh; }
 			set { m_mesh = value; }
 		}
 	}
@@ -122,13 +111,6 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public Material material { get; set; }
-		public bool enabled { get; set; } = true;
-
-		public Material sharedMaterial
-		{
-			get { return material; }
-			set { material = value; }
-		}
 	}
 
 	public class MeshRenderer : Renderer

@@ -47,7 +47,9 @@ namespace UnityEngine
 				string withoutExtension = file.Substring(0, file.Length - Path.GetExtension(file).Length);
 				Object asset = string.Equals(withoutExtension, path, StringComparison.OrdinalIgnoreCase) ? load(file, systemTypeInstance) : null;
 				if (asset != null)
+				{
 					return asset;
+				}
 			}
 			return null;
 		}
@@ -61,7 +63,9 @@ namespace UnityEngine
 			{
 				Object asset = file.StartsWith(prefix, StringComparison.OrdinalIgnoreCase) ? load(file, systemTypeInstance) : null;
 				if (asset != null)
+				{
 					found.Add(asset);
+				}
 			}
 			return found.ToArray();
 		}
@@ -80,8 +84,12 @@ namespace UnityEngine
 		{
 			List<string> list = new List<string>();
 			if (Directory.Exists(root()))
+			{
 				foreach (string f in Directory.GetFiles(root(), "*", SearchOption.AllDirectories))
+				{
 					list.Add(Path.GetRelativePath(root(), f).Replace('\\', '/'));
+				}
+			}
 			list.Sort(StringComparer.Ordinal);
 			return list;
 		}
@@ -112,18 +120,28 @@ namespace UnityEngine
 		{
 			Type type = assetType(file);
 			if (type == null || !wanted.IsAssignableFrom(type))
+			{
 				return null;
+			}
 			Object asset;
 			if (s_loaded.TryGetValue(file, out asset))
+			{
 				return asset;
+			}
 			string full = Path.Combine(root(), file);
 			string name = Path.GetFileNameWithoutExtension(file);
 			if (type == typeof(TextAsset))
+			{
 				asset = new TextAsset { text = File.ReadAllText(full, Encoding.UTF8) };
+			}
 			else if (type == typeof(GameObject))
+			{
 				asset = loadPrefab(full, name);
+			}
 			else
+			{
 				asset = (Object)Activator.CreateInstance(type);
+			}
 			asset.name = name;
 			s_loaded[file] = asset;
 			return asset;
@@ -138,19 +156,27 @@ namespace UnityEngine
 			{
 				string line = raw.Trim();
 				if (line.Length == 0 || line.StartsWith("#"))
+				{
 					continue;
+				}
 				if (!typeRead)
 				{
 					typeRead = true;
 					Type type = findType(line);
 					if (type != null && typeof(Component).IsAssignableFrom(type))
+					{
 						component = prefab.attach(type);
+					}
 					else
+					{
 						Debug.LogWarning("Resources: no component type " + line + " for prefab " + name);
+					}
 					continue;
 				}
 				if (component == null)
+				{
 					continue;
+				}
 				int eq = line.IndexOf('=');
 				FieldInfo field = eq > 0 ? component.GetType().GetField(line.Substring(0, eq).Trim(), BindingFlags.Instance | BindingFlags.Public) : null;
 				if (field == null)
@@ -170,7 +196,9 @@ namespace UnityEngine
 			{
 				Type type = assembly.GetType(name);
 				if (type != null)
+				{
 					return type;
+				}
 			}
 			return null;
 		}

@@ -44,15 +44,6 @@ namespace UnityEngine
 			return s_values.ContainsKey(key);
 		}
 
-		public static void DeleteKey(string key)
-		{
-			s_values.Remove(key);
-		}
-
-		public static void Save()
-		{
-		}
-
 		public static int GetInt(string key, int defaultValue)
 		{
 			object v;
@@ -88,8 +79,11 @@ namespace UnityEngine
 			public void Authenticate(Action<bool> callback)
 			{
 				authenticated = true;
+				Console.WriteLine("Social: signed in");
 				if (callback != null)
+				{
 					callback(true);
+				}
 			}
 		}
 
@@ -107,7 +101,9 @@ namespace UnityEngine
 		{
 			reportedProgress[achievementID] = progress;
 			if (callback != null)
+			{
 				callback(true);
+			}
 		}
 
 		public static void ShowAchievementsUI()
