@@ -2,19 +2,31 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Does the Unity player's part: the device, the game scene's objects, then frames and input
-/// read from standard input, one command a line.
+/// Does the Unity player's part: the device, the scenes (the boot scene, then the game scene),
+/// then frames and input read from standard input, one command a line.
 /// </summary>
 public static class Program
 {
 	private const int DRAG_FRAMES = 10;
+	private const int DEFAULT_MEMORY = 1024;
 
-	public static void buildScene()
+	// The device, the scenes handed to the stand-in, and the boot scene loaded.
+	public static void start(int _memory)
 	{
 		Screen.width = 1024;
 		Screen.height = 768;
-		SystemInfo.systemMemorySize = 1024;
+		SystemInfo.systemMemorySize = _memory;
+		Application.scenes = new Action[] { buildBootScene, buildScene };
+		Application.LoadLevel(0);
+	}
 
+	public static void buildBootScene()
+	{
+		new GameObject("LoadNextSceneOnStart").AddComponent<LoadNextSceneOnStart>();
+	}
+
+	public static void buildScene()
+	{
 		GameObject mainCamera = new GameObject("Main Camera");
 		mainCamera.tag = "MainCamera";
 		mainCamera.AddComponent<Camera>().orthographic = true;
@@ -55,7 +67,7 @@ public static class Program
 
 	public static void Main(string[] _args)
 	{
-		buildScene();
+		start(_args.Length > 0 ? int.Parse(_args[0]) : DEFAULT_MEMORY);
 		Player.runFrame();
 		string line;
 		while (!Application.hasQuit && (line = Console.ReadLine()) != null)

@@ -6,10 +6,20 @@ public static class EtceteraAndroid
 {
 	private static string[] m_buttons;
 
+	public static void showAlert(string _title, string _message, string _button)
+	{
+		show(_title, _message, _button);
+	}
+
 	public static void showAlert(string _title, string _message, string _positiveButton, string _negativeButton)
 	{
-		m_buttons = new string[] { _positiveButton, _negativeButton };
-		Console.WriteLine("Alert: " + _title + " - " + _message + " [" + _positiveButton + "] [" + _negativeButton + "]");
+		show(_title, _message, _positiveButton, _negativeButton);
+	}
+
+	private static void show(string _title, string _message, params string[] _buttons)
+	{
+		m_buttons = _buttons;
+		Console.WriteLine("Alert: " + _title + " - " + _message + " [" + string.Join("] [", _buttons) + "]");
 	}
 
 	// Stand-in only: answers the open alert with one of its buttons; any other answer cancels it.

@@ -31,6 +31,28 @@ public class StartTests
 	}
 
 	[Fact]
+	public void theBootSceneLoadsTheGameAfterAFifthOfASecondOrOnceTheLowMemoryAlertIsAnswered()
+	{
+		Program.start(1024);
+		World.frames(12);
+		Assert.Null(GameObject.Find("Main"));
+		World.frames(3);
+		Assert.Contains("Analytics: device", World.output);
+		Assert.Null(GameObject.Find("LoadNextSceneOnStart"));
+		Assert.Equal(0, alerts());
+
+		World.reset();
+		Program.start(128);
+		World.frames(60);
+		Assert.Equal(1, alerts());
+		Assert.Null(GameObject.Find("Main"));
+		EtceteraAndroid.answerAlert("OK");
+		Player.runFrame();
+		Assert.NotNull(GameObject.Find("Main"));
+		Assert.Null(GameObject.Find("LoadNextSceneOnStart"));
+	}
+
+	[Fact]
 	public void firstMenuEntryOpensTheBriefingAndALaterOneTheLevelList()
 	{
 		World.boot();

@@ -54,6 +54,25 @@ namespace UnityEngine
 		// Stand-in only: set by Quit; the host ends when it sees it.
 		public static bool hasQuit { get; set; }
 
+		// Stand-in only: the builders of the scenes by index, handed in by the host.
+		public static Action[] scenes { get; set; }
+
+		public static int loadedLevel { get; private set; }
+
+		// The objects not marked DontDestroyOnLoad go at the end of the frame; the scene is built at once.
+		public static void LoadLevel(int index)
+		{
+			foreach (GameObject go in GameObject.s_live)
+			{
+				if (!go.m_dontDestroyOnLoad)
+				{
+					Object.Destroy(go);
+				}
+			}
+			loadedLevel = index;
+			scenes[index]();
+		}
+
 		public static void OpenURL(string url)
 		{
 			Console.WriteLine("OpenURL: " + url);

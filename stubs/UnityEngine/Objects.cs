@@ -1,5 +1,6 @@
-// Plain stand-in for the Unity engine, not the engine: objects, components and the live registry.
+// Plain stand-in for the Unity engine, not the engine: objects, components, coroutines and the live registry.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -315,11 +316,36 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		bool m_useGUILayout = true;
+		internal readonly List<IEnumerator> m_coroutines = new List<IEnumerator>();
 
 		public bool useGUILayout
 		{
 			get { return m_useGUILayout; }
 			set { m_useGUILayout = value; }
+		}
+
+		// Runs to its first yield at once; the player steps it once a frame after Update.
+		public void StartCoroutine(IEnumerator routine)
+		{
+			if (routine.MoveNext())
+			{
+				m_coroutines.Add(routine);
+			}
+		}
+
+		public void StopAllCoroutines()
+		{
+			m_coroutines.Clear();
+		}
+	}
+
+	public sealed class WaitForSeconds
+	{
+		internal readonly float m_until;
+
+		public WaitForSeconds(float seconds)
+		{
+			m_until = Time.time + seconds;
 		}
 	}
 

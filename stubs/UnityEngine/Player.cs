@@ -1,5 +1,6 @@
 // Plain stand-in for the Unity engine, not the engine: the frame loop the host drives, and Time.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -33,6 +34,17 @@ namespace UnityEngine
 				if (b.m_started && !b.m_destroyed && b.enabled)
 				{
 					send(b, "Update");
+				}
+			}
+			foreach (MonoBehaviour b in behaviours)
+			{
+				foreach (IEnumerator routine in b.m_coroutines.ToArray())
+				{
+					WaitForSeconds wait = routine.Current as WaitForSeconds;
+					if (!b.m_destroyed && b.m_coroutines.Contains(routine) && (wait == null || Time.time >= wait.m_until) && !routine.MoveNext())
+					{
+						b.m_coroutines.Remove(routine);
+					}
 				}
 			}
 			Object.processPendingDestroys();
