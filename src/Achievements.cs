@@ -42,6 +42,7 @@ public abstract class Achievement : MonoBehaviour {
 	{
 		if(_reportingWasSuccessful && localState == AchievementState.CompletedLocal) {
 			localState = AchievementState.CompletedRemoteReported;
+			saveLocalState();
 		}
   	}
 
@@ -361,6 +362,7 @@ public class WinByMinorDifference : Achievement, IListenerDispatcher {
 	/// </summary>
 	private static int firstPlaceScore;
 	private static int secondPlaceScore;
+	private static bool secondPlaceKnown;
 
 	public WinByMinorDifference() {
 	}
@@ -412,14 +414,15 @@ public class WinByMinorDifference : Achievement, IListenerDispatcher {
 	private void checkIfComplete()
 	{
 		// Needs a margin of exactly 1000, e.g. 5000 against 4000. The check runs after either
-		// event, so the two may arrive in any order.
-		if(firstPlaceScore == (secondPlaceScore + 1000)) {
+		// event, so the two may arrive in any order, but only once the second place is known.
+		if(secondPlaceKnown && firstPlaceScore == (secondPlaceScore + 1000)) {
 			markAsLocalComplete();
 		}
 	}
 	private void checkSecondPlace(int _secondPlaceScore)
 	{
 		secondPlaceScore = _secondPlaceScore;
+		secondPlaceKnown = true;
 		checkIfComplete();
 	}
 	
@@ -427,6 +430,7 @@ public class WinByMinorDifference : Achievement, IListenerDispatcher {
 	{
 		firstPlaceScore = 0;
 		secondPlaceScore = 0;
+		secondPlaceKnown = false;
 	}
 }
 

@@ -200,7 +200,7 @@ public static class FEntityPhysics
 						// A restitution of 1 makes the impulse a fully elastic bounce along the
 						// normal.
 						float cr = 1.0f;
-						float jr = -(cr * dot)/(IW1pIW2);
+						float jr = -((1.0f + cr) * dot)/(IW1pIW2);
 						Vector3 jj = normal * jr;
 						Vector3 jj1 = jj * IW1;
 						Vector3 jj2 = -jj * IW2;

@@ -222,8 +222,7 @@ public class FPrimitiveEngine
 			for(int i = 0; i < sides; i++)
 			{
 				Vector2 cP = screenZeroPixels + pList[i] * pixelDiff.x;
-				// A vertex exactly at the projected origin also skips its edge.
-				if(prevP != Vector2.zero)
+				if(i > 0)
 				{
 					createLine(cP, prevP);
 				}
