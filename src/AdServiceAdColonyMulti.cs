@@ -31,7 +31,7 @@ public class AdServiceAdColonyMulti : IAdService
 		AdColony.OnVideoFinished = OnVideoFinished;
 		AdColony.OnV4VCResult = OnV4VCResult;
 		
-		AdColony.Configure(ARBITRARY_VERSION, APP_ID, new string[] { ZONE_ID_BOOTUP, ZONE_ID_PREROLL, "" });
+		AdColony.Configure(ARBITRARY_VERSION, APP_ID, new string[] { ZONE_ID_BOOTUP, ZONE_ID_PREROLL, ZONE_ID_COINGUY });
 	}
 	
 	public bool hasAdReady(AdPlacement _placement)
@@ -73,7 +73,7 @@ public class AdServiceAdColonyMulti : IAdService
 			return ZONE_ID_BOOTUP;
 			
 		case AdPlacement.CoinGuy:
-			return "";
+			return ZONE_ID_COINGUY;
 			
 		default:
 			return ZONE_ID_PREROLL;

@@ -214,12 +214,12 @@ public class MenuScene : IListenerDispatcher, IScene, IStatedObject
 		bool useAlpha = false;
 		// Atlas variants are chosen by device memory: 720 or more gets full quality, 512 to 719
 		// gets low, and anything smaller gets the lowest level cards with the low curtains.
-		if (PmDeviceInfo.memoryCapacity >= 720) {
+		if (PmDeviceInfo.memoryCapacity >= PmDeviceInfo.QUALITY_LOW_MEM_LIMIT) {
 			this.m_levelCardSpriteEngine = new FSpriteEngine ("graphics/LevelCardMaterial", this.p_uiCamera, 8, 200, 2048, 2048, false, true);
 			this.m_backgroundSpriteEngine = new FSpriteEngine ("graphics/esirippu", this.p_uiCamera, 8, 1000, atlasSize, 1024, useAlpha, true);
 			this.m_background2SpriteEngine = new FSpriteEngine ("graphics/esirippu-yla", this.p_uiCamera, 8, 1000, atlasSize, 1024, useAlpha, true);
 			this.directorEngine = new FSpriteEngine ("graphics/DirectorUIMaterial", this.p_uiCamera, 8, 1000, 1024, 1024, false, true);
-		} else if (PmDeviceInfo.memoryCapacity >= 512) {
+		} else if (PmDeviceInfo.memoryCapacity >= PmDeviceInfo.QUALITY_LOWEST_MEM_LIMIT) {
 			this.m_levelCardSpriteEngine = new FSpriteEngine ("graphics/LevelCardMaterial-low", this.p_uiCamera, 8, 200, 2048, 2048, false, true);
 			this.m_backgroundSpriteEngine = new FSpriteEngine ("graphics/esirippu-low", this.p_uiCamera, 8, 1000, atlasSize, 1024, useAlpha, true);
 			this.m_background2SpriteEngine = new FSpriteEngine ("graphics/esirippu-yla-low", this.p_uiCamera, 8, 1000, atlasSize, 1024, useAlpha, true);
