@@ -269,7 +269,7 @@ public class PlayMultiplayerGame : Achievement, IListenerDispatcher {
 	{
 		// The match must be exact. For example, with requiredPlayers 2, a game with 3 humans does
 		// not count.
-		int humans = BattleScene.m_players.Where(character => { ICharacter resicharacter = (ICharacter)character; return resicharacter.isHuman(); }).Count();
+		int humans = BattleScene.m_players.Where(character => character.isHuman()).Count();
 		if(humans == requiredPlayers) {
 			markAsLocalComplete();
 		}
@@ -319,7 +319,7 @@ public class WinAsUnderdog : Achievement, IListenerDispatcher {
 	private void roundStarted()
 	{
 		// Records the player ids of humans wearing a helmet when the round starts.
-		lastRoundStartBullTenorIDs = BattleScene.m_players.Where(character => { ICharacter resicharacter = (ICharacter)character; return resicharacter.isHuman() && resicharacter.getHelmet(); }).Select<ICharacter, int>(character => { ICharacter resicharacter = (ICharacter)character; return resicharacter.getPlayerId(); }).ToArray<int>();
+		lastRoundStartBullTenorIDs = BattleScene.m_players.Where(character => character.isHuman() && character.getHelmet()).Select(character => character.getPlayerId()).ToArray();
 	}
 
 	private void gameEnded(int _winnerID)
@@ -402,7 +402,7 @@ public class WinByMinorDifference : Achievement, IListenerDispatcher {
 		if(_winnerID < 0) {
 			return;
 		}
-		ICharacter resultingChar = (ICharacter)BattleScene.m_players[_winnerID];
+		ICharacter resultingChar = BattleScene.m_players[_winnerID];
 		if(resultingChar == null) {
 			return;
 		}
@@ -466,7 +466,7 @@ public class WinSoloGameInMode : Achievement, IListenerDispatcher {
 	
 	private void gameEnded(int _winningPlayerID)
 	{
-		int humans = BattleScene.m_players.Where(character => { ICharacter resicharacter = (ICharacter)character; return resicharacter.isHuman(); }).Count();
+		int humans = BattleScene.m_players.Where(character => character.isHuman()).Count();
 		if(_winningPlayerID < 0) {
 			return; //and -1 winner is a draw, so who cares
 		}

@@ -44,8 +44,7 @@ public class Main : MonoBehaviour
 		
 		string valueWithoutApplePrefix = version.Substring(trimStart);
 		
-		System.Version retVal = new System.Version(valueWithoutApplePrefix);
-		return retVal;
+		return new System.Version(valueWithoutApplePrefix);
 	}
 	
 	public static void unlockPowerups()
@@ -84,7 +83,7 @@ public class Main : MonoBehaviour
 		}
 		
 		//Add the DeviceInfo
-		PmDeviceInfo info = gameObject.AddComponent<PmDeviceInfo>();
+		gameObject.AddComponent<PmDeviceInfo>();
 		
 		//Create the components required by the game
 		m_game = new BashGame(this);

@@ -103,10 +103,10 @@ public class MenuScene : IListenerDispatcher, IScene, IStatedObject
 		// still covers after the engine's downscale.
 		if(Camera.mainCamera.aspect > 1.59f)//make sure the main menu graphics cover the entire landscape
 		{
-			float spriteWidth = (float)Screen.width;
+			float spriteWidth = Screen.width;
 			if(Screen.width < 1024)//if we're in low resolution, make the background 2048
 			{
-				spriteWidth = (float)Screen.width*PmDeviceInfo.screenInverseScaleFactor;
+				spriteWidth = Screen.width*PmDeviceInfo.screenInverseScaleFactor;
 			}
 			this.backgroundSpriteEngine.setSpriteDimensions(this.m_curtain, spriteWidth, MenuUIFrames.getFrame(2).height);
 		}
@@ -123,10 +123,10 @@ public class MenuScene : IListenerDispatcher, IScene, IStatedObject
 		
 		if(Camera.mainCamera.aspect > 1.59f)//make sure the main menu graphics cover the entire landscape
 		{
-			float spriteWidth = (float)Screen.width;
+			float spriteWidth = Screen.width;
 			if(Screen.width < 1024)//if we're in low resolution, make the background 2048
 			{
-				spriteWidth = (float)Screen.width*PmDeviceInfo.screenInverseScaleFactor;
+				spriteWidth = Screen.width*PmDeviceInfo.screenInverseScaleFactor;
 			}
 			this.background2SpriteEngine.setSpriteDimensions(this.m_curtainTop, spriteWidth, MenuUIFrames.getFrame(47).height);
 		}
@@ -263,8 +263,7 @@ public class MenuScene : IListenerDispatcher, IScene, IStatedObject
 			};
 			for (int k = 0; k < array.Length; k++)
 			{
-				string objectName = array[k];
-				if (_object.name == objectName)
+				if (_object.name == array[k])
 				{
 					UnityEngine.Object.DontDestroyOnLoad(_object);
 				}

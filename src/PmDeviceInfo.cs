@@ -30,8 +30,7 @@ public class PmDeviceInfo : MonoBehaviour
 	
 	public void Awake()
 	{
-		int memorySizeMB = SystemInfo.systemMemorySize;
-		memoryCapacity = memorySizeMB;
+		memoryCapacity = SystemInfo.systemMemorySize;
 
 		uiWidth = Screen.width;
 	    uiHeight = Screen.height;
@@ -54,11 +53,11 @@ public class PmDeviceInfo : MonoBehaviour
 
 			if (orthoSizeUi < orthoSize)
 			{
-				aspectFixIphone5 = (orthoSizeUi)/orthoSize;
+				aspectFixIphone5 = orthoSizeUi/orthoSize;
 			}
 			else
 			{
-				aspectFixIphone5 = orthoSize/(orthoSizeUi);
+				aspectFixIphone5 = orthoSize/orthoSizeUi;
 			}
 		}
 
@@ -104,10 +103,9 @@ public class PmDeviceInfo : MonoBehaviour
 	{
 		Vector3 left = new Vector3(0.0f, 0.0f, 0.0f);
 		Vector3 oneLeft = new Vector3(1.0f, 0.0f, 0.0f);
-		Camera cam = _camera;
 		
-		Vector3 lpos = cam.ScreenToWorldPoint(left);
-		Vector3 lpos1 = cam.ScreenToWorldPoint(oneLeft);
+		Vector3 lpos = _camera.ScreenToWorldPoint(left);
+		Vector3 lpos1 = _camera.ScreenToWorldPoint(oneLeft);
 		
 		float distance = Vector3.Distance(lpos, lpos1);
 		screenPixelInWorldPixels = distance;
