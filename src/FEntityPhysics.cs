@@ -11,11 +11,11 @@ public static class FEntityPhysics
 		FGravity = gVector;
 	}
 
-	public static void tickPhysics(FEntityEngine engine, SortAxis axel, float timeScale)
+	public static void tickPhysics(FEntityEngine engine, SortAxis axis, float timeScale)
 	{
 		// The axis is stored so that solveEntityEntityCollisions, which takes only the engine,
 		// sorts along the same axis.
-		sAxis = axel;
+		sAxis = axis;
 		////APPLY GLOBAL, AND ENTITY PHYSICS -------------
 		for(int i = 0; i < engine.m_aliveCount; i++)
 		{
@@ -95,11 +95,11 @@ public static class FEntityPhysics
 							float e2Radius = engine.m_entities[e2].collisionData.bbRad;
 							float dist = e1Radius + e2Radius;
 							Vector3 ePos2 = engine.m_entities[e2].position;
-							Vector3 toE2 = ePos1 - ePos2;
-							float magSqrt = toE2.sqrMagnitude;
+							Vector3 fromE2 = ePos1 - ePos2;
+							float sqrDistance = fromE2.sqrMagnitude;
 							// Squared distance against squared radius sum avoids a square root.
 							// Radii 2 and 3 collide while sqrMagnitude is below 25.
-							if(magSqrt < dist*dist) // get closer, but not too close. this is a bb-to-bb collision test
+							if(sqrDistance < dist*dist) // get closer, but not too close. this is a bb-to-bb collision test
 							{
 								solveEntityEntityCollisions(engine, e1, e2);
 							}
@@ -190,9 +190,9 @@ public static class FEntityPhysics
 					if (pType2 != CollisionResponse.immovable)
 						ePos2 -= delta2 * h2;
 					//b) Velocity
-					Vector3 fixedVelocity = v1 - v2;
+					Vector3 relativeVelocity = v1 - v2;
 					Vector3 normal = Vector3.Normalize(delta2);
-					float dot = Vector3.Dot(fixedVelocity, normal);
+					float dot = Vector3.Dot(relativeVelocity, normal);
 					// Velocity along the separation normal is nonpositive only when the zones are
 					// approaching; separating pairs keep their velocity.
 					if(dot <= 0) // only when they are coming at each other do we do velocity collision resolution

@@ -115,9 +115,9 @@ public class FPrimitiveEngine
 		return circleAnchor;
 	}
 
-	public void drawAllChipmunkBodies(FEntityEngine engine, bool cclear)
+	public void drawAllChipmunkBodies(FEntityEngine engine, bool clearFirst)
 	{
-		if(cclear)
+		if(clearFirst)
 			clear();
 		for(int i = 0; i < engine.m_aliveCount; i++)
 		{

@@ -253,19 +253,19 @@ public class MenuScene : IListenerDispatcher, IScene, IStatedObject
 		UnityEngine.Object[] objects = UnityEngine.Object.FindObjectsOfType(typeof(GameObject));
 		for (int n = 0; n < objects.Length; n++)
 		{
-			GameObject _object = (GameObject)objects[n];
-			string[] array = new string[]
+			GameObject sceneObject = (GameObject)objects[n];
+			string[] keptObjectNames = new string[]
 			{
 				"FTransformHelper", 
 				"FSpriteEngine", 
 				"FEntityEngineTransformHelper", 
 				"SpriteTransformHelper"
 			};
-			for (int k = 0; k < array.Length; k++)
+			for (int k = 0; k < keptObjectNames.Length; k++)
 			{
-				if (_object.name == array[k])
+				if (sceneObject.name == keptObjectNames[k])
 				{
-					UnityEngine.Object.DontDestroyOnLoad(_object);
+					UnityEngine.Object.DontDestroyOnLoad(sceneObject);
 				}
 			}
 		}

@@ -44,12 +44,12 @@ public class PmDeviceInfo : MonoBehaviour
 			screenHeightUI = (int)uiHeight;
 
 			float halfScreenHeight = Screen.height * 0.5f;
-			float halfScreenHeightInv = 1.0f / (Mathf.Max(Screen.width, Screen.height) / 1024.0f);
-			float orthoSize = halfScreenHeight * halfScreenHeightInv;
+			float inverseScreenScale = 1.0f / (Mathf.Max(Screen.width, Screen.height) / 1024.0f);
+			float orthoSize = halfScreenHeight * inverseScreenScale;
 
 			float halfUiHeight = uiHeight * 0.5f;
-			float halfUiHeightInv = 1.0f / (Mathf.Max(uiWidth, uiHeight) / 1024.0f);
-			float orthoSizeUi = halfUiHeight * halfUiHeightInv;
+			float inverseUiScale = 1.0f / (Mathf.Max(uiWidth, uiHeight) / 1024.0f);
+			float orthoSizeUi = halfUiHeight * inverseUiScale;
 
 			if (orthoSizeUi < orthoSize)
 			{

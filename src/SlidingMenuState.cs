@@ -44,7 +44,7 @@ public class SlidingMenuState : IListenerDispatcher, IState {
 		EventManager.addEventListener(this, TLEventType.State);
 		// This stays -1 in the full game. That keeps the purchase reminder below from selecting
 		// anything.
-		int singleLevelButNotVoyageID = -1;
+		int buyFullGameCardID = -1;
 		if (Main.IS_FULL_GAME) {
 			// Briefing card
 			int i = 0;
@@ -125,7 +125,7 @@ public class SlidingMenuState : IListenerDispatcher, IState {
 			}
 
 			// Keeps the buy card's index (7 here) so the purchase reminder can scroll to it.
-			singleLevelButNotVoyageID = i;
+			buyFullGameCardID = i;
 
 			m_levelList.addItem(i, new BuyFullGameCard(m_levelList));
 			i++;
@@ -160,10 +160,10 @@ public class SlidingMenuState : IListenerDispatcher, IState {
 		// recorded.
 		if(!Main.IS_FULL_GAME && shownAdThisTimeAlready) {
 			ValvorioAppington.playAppingtonPlacementID("5");
-			if(returnsToGameTotal >= 2 && timeForPurchaseReminder && singleLevelButNotVoyageID > -1) {
+			if(returnsToGameTotal >= 2 && timeForPurchaseReminder && buyFullGameCardID > -1) {
 				shownAdThisTimeAlready = false;
 				ExtraStatistics.markLastPurchaseReminderNow();
-				m_levelList.selectItem(singleLevelButNotVoyageID);
+				m_levelList.selectItem(buyFullGameCardID);
 			}
 		}
 
