@@ -108,8 +108,8 @@ public class LocalAchievements : MonoSingleton<LocalAchievements> {
 	static bool achievementsLoaded = false;
 	public void Awake () {		
 		// The first instance wins, and any later copy destroys its whole game object.
-		if(MonoSingleton<LocalAchievements>.m_instance == null) {
-			MonoSingleton<LocalAchievements>.m_instance = this;
+		if(m_instance == null) {
+			m_instance = this;
 		}
 		else {
 			Destroy(this.gameObject);
@@ -128,7 +128,7 @@ public class LocalAchievements : MonoSingleton<LocalAchievements> {
 		if(!achievementsLoaded) {
 			return;
 		}
-		foreach(Achievement a in MonoSingleton<LocalAchievements>.m_instance.activeAchievements) {
+		foreach(Achievement a in m_instance.activeAchievements) {
 			if(a.localState == AchievementState.CompletedLocal) {
 				a.reportProgress(100);
 			}
@@ -180,8 +180,8 @@ public class LocalAchievements : MonoSingleton<LocalAchievements> {
 
 	private static void reloadAchievementsAndReportAllPossible()
 	{
-		MonoSingleton<LocalAchievements>.m_instance.destroyChildren();
-		MonoSingleton<LocalAchievements>.m_instance.loadAchievements();
+		m_instance.destroyChildren();
+		m_instance.loadAchievements();
 	}
 	
 
